@@ -41,12 +41,12 @@ namespace SyviRo
             dbLoaderThread.WorkerSupportsCancellation = true;
             dbLoaderThread.DoWork += new DoWorkEventHandler(doWoorkTreadProc);
             dbLoaderThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(dbLoaderThread_RunWorkerCompleted);
-            dbLoaderThread.RunWorkerAsync();
 
             dbLoadTimer = new Timer();
             dbLoadTimer.Tick += new EventHandler(timer_Elapsed);
             dbLoadTimer.Interval = dbLoadTimeOut;
             dbLoadTimer.Start();
+            dbLoaderThread.RunWorkerAsync();
         }
 
         protected void dbLoaderThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -43,13 +43,13 @@ namespace SyviRo
                 {
                     _listStatus.ErrorMsg = string.Empty;
                     _listStatus.Status = gllListStatus.LOADING;
-                    dbLoaderThread = new System.Threading.Thread(new System.Threading.ThreadStart(LoadSecurityKeyListProc));
-                    dbLoaderThread.Start();
 
                     dbLoadTimer = new Timer();
                     dbLoadTimer.Tick += new EventHandler(timer_Elapsed);
                     dbLoadTimer.Interval = dbLoadTimeOut;
                     dbLoadTimer.Start();
+                    dbLoaderThread = new System.Threading.Thread(new System.Threading.ThreadStart(LoadSecurityKeyListProc));
+                    dbLoaderThread.Start();
                 }
                 catch (Exception e)
                 {

@@ -33,7 +33,7 @@ namespace SyviRo.Tests
 
             gllLockList threaded = new gllLockList();
             gllLoadListArgs args = LoadWithListener(h => threaded.dllListLoadedEvent += h, threaded.LoadLockList);
-            Assert.Equal(gllListStatus.Success, args.Status);
+            Assert.True(args.Status == gllListStatus.Success, args.ErrorMsg);
             Assert.Equal(5, threaded.BindableDataSource.Count);
         }
 

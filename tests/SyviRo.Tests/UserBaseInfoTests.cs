@@ -22,7 +22,7 @@ namespace SyviRo.Tests
 
             gllSecurityKeyList threaded = new gllSecurityKeyList();
             gllLoadListArgs args = LoadWithListener(h => threaded.dllListLoadedEvent += h, threaded.LoadSecurityKeyList);
-            Assert.Equal(gllListStatus.LOAD_OK, args.Status);
+            Assert.True(args.Status == gllListStatus.LOAD_OK, args.ErrorMsg);
             Assert.Equal(3, threaded.DataSource.Count);
         }
 
