@@ -23,7 +23,7 @@ namespace SyviRo.Tests
                     "DELETE FROM LOCKS", "DELETE FROM EMERGENCYKEYS", "DELETE FROM NORRAVIOUSERS",
                     "INSERT INTO LOCKS VALUES (1, 'Main', 'North', 'F1', 'Office 101', 1)",
                     "INSERT INTO LOCKS VALUES (2, 'Main', 'South', 'F2', 'Lab', 0)",
-                    "INSERT INTO LOCKS VALUES (3, 'Annex', 'North', 'F1', 'Store', NULL)",
+                    "INSERT INTO LOCKS VALUES (3, 'Annex', 'North', 'F3', 'Store', NULL)",
                     "INSERT INTO LOCKS VALUES (4, NULL, 'West', 'F3', 'office 301', 1)",
                     "INSERT INTO LOCKS VALUES (5, 'Annex', 'South', 'F2', 'Lab', 0)",
                     "INSERT INTO EMERGENCYKEYS VALUES (1, 'Master')",
