@@ -51,6 +51,7 @@ namespace SyviRo
 
         protected void dbLoaderThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e != null && e.Cancelled) return;
             StopTimeOutTimer();
 
             dbLoaderThread = null;

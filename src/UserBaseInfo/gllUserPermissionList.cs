@@ -59,6 +59,7 @@ namespace SyviRo
                 CFirebirdDbServices dbServices = new CFirebirdDbServices();
 
                 DataTable userPermissionInfo = dbServices.GetNorravioUserRights();
+                if (e != null && ((BackgroundWorker)sender).CancellationPending) { e.Cancel = true; return; }
 
                 UPListDataSource.UserPermissionList = (from up in userPermissionInfo.AsEnumerable()
                                                        select new boUser
@@ -82,6 +83,7 @@ namespace SyviRo
             }
             catch (Exception ex)
             {
+                if (e != null && ((BackgroundWorker)sender).CancellationPending) { e.Cancel = true; return; }
                 _listStatus.ErrorMsg = ex.Message;
                 _listStatus.Status = gllListStatus.LOAD_FAIL;
             }

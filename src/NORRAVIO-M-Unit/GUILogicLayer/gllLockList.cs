@@ -86,6 +86,7 @@ namespace SyviRo
             {
                 var tmpDt = new CFirebirdDbServices();
                 DataTable dataTable = tmpDt.GetLockList();
+                if (e != null && ((BackgroundWorker)sender).CancellationPending) { e.Cancel = true; return; }
                 LockListDataSource.DoorList =
                 dataTable.AsEnumerable().Select(door => new boDoor
                             {
@@ -101,6 +102,7 @@ namespace SyviRo
             }
             catch (Exception ex)
             {
+                if (e != null && ((BackgroundWorker)sender).CancellationPending) { e.Cancel = true; return; }
                 _listStatus.ErrorMsg = ex.Message;
                 _listStatus.Status = gllListStatus.Fail;
             }
