@@ -25,6 +25,7 @@ namespace SyviRo
 
         private Timer dbLoadTimer = null;
         private System.Threading.Thread dbLoaderThread = null;
+        private System.Threading.SynchronizationContext uiContext = null;
 
         private boSecurityKeyList SKListDataSource { get; set; }
         private gllLoadListArgs _listStatus = null;
@@ -37,6 +38,7 @@ namespace SyviRo
 
         public void LoadSecurityKeyList()
         {
+            uiContext = System.Threading.SynchronizationContext.Current ?? new System.Threading.SynchronizationContext();
             if (dllListLoadedEvent != null)
             {
                 try
@@ -98,15 +100,22 @@ namespace SyviRo
                 _listStatus.ErrorMsg = string.Empty;
                 _listStatus.Status = gllListStatus.LOAD_OK;
             }
+            catch (Exception) when ((System.Threading.Thread.CurrentThread.ThreadState & System.Threading.ThreadState.AbortRequested) != 0)
+            {
+                return; // the timeout has aborted the load, set its status and told the listener
+            }
             catch (Exception e)
             {
                 _listStatus.ErrorMsg = e.Message;
                 _listStatus.Status = gllListStatus.LOAD_FAIL;
             }
 
-            dbLoaderThread = null;
+            uiContext.Send(delegate
+            {
+                dbLoaderThread = null;
 
-            StopTimeOutTimer();
+                StopTimeOutTimer();
+            }, null);
 
             if (dllListLoadedEvent != null)
                 dllListLoadedEvent(_listStatus);            

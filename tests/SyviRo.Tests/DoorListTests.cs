@@ -1,13 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
-using System.Windows.Forms;
-using EVVETIA.GEN.Server.Tools;
-using FirebirdSql.Data.FirebirdClient;
 using SYMELOR_NORRAVIO_M_Unit_ObjectsLayer;
 using Xunit;
 
@@ -42,49 +35,6 @@ namespace SyviRo.Tests
             gllLoadListArgs args = LoadWithListener(h => threaded.dllListLoadedEvent += h, threaded.LoadLockList);
             Assert.True(args.Status == gllListStatus.Success, args.ErrorMsg);
             Assert.Equal(5, threaded.BindableDataSource.Count);
-        }
-
-        [Fact]
-        public void ReportsATimeoutOnceAndKeepsItWhenTheLoadEndsLater()
-        {
-            // the database answers only after the timeout, as over a slow link
-            TcpListener slowLink = new TcpListener(IPAddress.Loopback, 0);
-            slowLink.Start();
-            ManualResetEventSlim timedOut = new ManualResetEventSlim(), loadEnded = new ManualResetEventSlim();
-            Task.Run(() =>
-            {
-                TcpClient client = slowLink.AcceptTcpClient();
-                timedOut.Wait();
-                TcpClient server = new TcpClient("localhost", 3050);
-                client.GetStream().CopyToAsync(server.GetStream());
-                server.GetStream().CopyTo(client.GetStream());
-                loadEnded.Set();
-            });
-            string connectionString = CFirebirdDbServices.ConnectionString;
-            CFirebirdDbServices.ConnectionString = new FbConnectionStringBuilder(connectionString)
-                { Port = ((IPEndPoint)slowLink.LocalEndpoint).Port, Pooling = false }.ToString();
-            List<gllListStatus> events = new List<gllListStatus>();
-            gllLockList lockList = new gllLockList();
-            Thread gui = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                lockList.dllListLoadedEvent += args => { events.Add(args.Status); timedOut.Set(); };
-                lockList.LoadLockList();
-                Application.Run();
-            }) { IsBackground = true };
-            try
-            {
-                gui.Start();
-                Assert.True(loadEnded.Wait(60000), "the load did not end");
-                Thread.Sleep(1000);
-                Assert.Equal(new[] { gllListStatus.LOAD_TIMEOUT }, events.ToArray());
-                Assert.Equal(gllListStatus.LOAD_TIMEOUT, lockList.ListStatus.Status);
-            }
-            finally
-            {
-                CFirebirdDbServices.ConnectionString = connectionString;
-                slowLink.Stop();
-            }
         }
 
         [Fact]

@@ -1,4 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using EVVETIA.GEN.Server.Tools;
+using FirebirdSql.Data.FirebirdClient;
 using SYMELOR_NORRAVIO_M_Unit_ObjectsLayer;
 using Xunit;
 
@@ -70,6 +78,67 @@ namespace SyviRo.Tests
             finally
             {
                 CFirebirdDbServices.ConnectionString = connectionString;
+            }
+        }
+
+        [Fact]
+        public void EachListReportsATimeoutOnceAndKeepsItWhenTheLoadEndsLater()
+        {
+            // the database answers only after the timeouts, as over a slow link
+            TcpListener slowLink = new TcpListener(IPAddress.Loopback, 0);
+            slowLink.Start();
+            ManualResetEventSlim timedOut = new ManualResetEventSlim();
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = slowLink.AcceptTcpClient();
+                    Task.Run(() =>
+                    {
+                        timedOut.Wait();
+                        TcpClient server = new TcpClient("localhost", 3050);
+                        client.GetStream().CopyToAsync(server.GetStream());
+                        server.GetStream().CopyTo(client.GetStream());
+                    });
+                }
+            });
+            string connectionString = CFirebirdDbServices.ConnectionString;
+            CFirebirdDbServices.ConnectionString = new FbConnectionStringBuilder(connectionString)
+                { Port = ((IPEndPoint)slowLink.LocalEndpoint).Port, Pooling = false }.ToString();
+            List<gllListStatus> events = new List<gllListStatus>();
+            dllListLoadedDelegate listener = args =>
+            {
+                lock (events) events.Add(args.Status);
+                if (events.Count == 3) timedOut.Set();
+            };
+            gllLockList doors = new gllLockList();
+            gllUserPermissionList users = new gllUserPermissionList();
+            gllSecurityKeyList keys = new gllSecurityKeyList();
+            Thread gui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                doors.dllListLoadedEvent += listener;
+                doors.LoadLockList();
+                users.dllListLoadedEvent += listener;
+                users.LoadUserPermissionList();
+                keys.dllListLoadedEvent += listener;
+                keys.LoadSecurityKeyList();
+                Application.Run();
+            }) { IsBackground = true };
+            try
+            {
+                gui.Start();
+                Assert.True(timedOut.Wait(60000), "the timeouts did not come");
+                Thread.Sleep(3000);
+                lock (events) Assert.Equal(Enumerable.Repeat(gllListStatus.LOAD_TIMEOUT, 3), events);
+                Assert.Equal(gllListStatus.LOAD_TIMEOUT, doors.ListStatus.Status);
+                Assert.Equal(gllListStatus.LOAD_TIMEOUT, users.ListStatus.Status);
+                Assert.Equal(gllListStatus.LOAD_TIMEOUT, keys.ListStatus.Status);
+            }
+            finally
+            {
+                CFirebirdDbServices.ConnectionString = connectionString;
+                slowLink.Stop();
             }
         }
     }
