@@ -42,6 +42,7 @@ namespace SyviRo
             dbLoaderThread.DoWork += new DoWorkEventHandler(doWoorkTreadProc);
             dbLoaderThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(dbLoaderThread_RunWorkerCompleted);
 
+            StopTimeOutTimer();
             dbLoadTimer = new Timer();
             dbLoadTimer.Tick += new EventHandler(timer_Elapsed);
             dbLoadTimer.Interval = dbLoadTimeOut;

@@ -46,6 +46,7 @@ namespace SyviRo
                     _listStatus.ErrorMsg = string.Empty;
                     _listStatus.Status = gllListStatus.LOADING;
 
+                    StopTimeOutTimer();
                     dbLoadTimer = new Timer();
                     dbLoadTimer.Tick += new EventHandler(timer_Elapsed);
                     dbLoadTimer.Interval = dbLoadTimeOut;

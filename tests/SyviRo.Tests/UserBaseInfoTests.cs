@@ -141,5 +141,28 @@ namespace SyviRo.Tests
                 slowLink.Stop();
             }
         }
+
+        [Fact]
+        public void ALoadStartedAgainLeavesNoTimerBehindToFireLater()
+        {
+            gllLockList doors = new gllLockList();
+            gllSecurityKeyList keys = new gllSecurityKeyList();
+            int loaded = 0;
+            Thread gui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                doors.dllListLoadedEvent += args => Interlocked.Increment(ref loaded);
+                keys.dllListLoadedEvent += args => Interlocked.Increment(ref loaded);
+                doors.LoadLockList();
+                doors.LoadLockList();
+                keys.LoadSecurityKeyList();
+                keys.LoadSecurityKeyList();
+                Application.Run();
+            }) { IsBackground = true };
+            gui.Start();
+            Thread.Sleep(27000);
+            Assert.True(gui.IsAlive, "a timeout timer left behind stopped the GUI's loop");
+            Assert.Equal(4, loaded);
+        }
     }
 }
