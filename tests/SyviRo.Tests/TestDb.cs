@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Windows.Forms;
 using EVVETIA.GEN.Server.Tools;
 using FirebirdSql.Data.FirebirdClient;
 using SyviRo;
@@ -47,6 +48,21 @@ namespace SyviRo.Tests
                 Assert.True(done.Wait(30000), "the dllListLoadedEvent did not come");
             }
             return loaded;
+        }
+
+        /// <summary>
+        /// Starts the loads on a thread that then runs a Windows Forms message loop, as the GUI's thread does
+        /// </summary>
+        protected static Thread OnMessageLoop(Action start)
+        {
+            Thread gui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                start();
+                Application.Run();
+            }) { IsBackground = true };
+            gui.Start();
+            return gui;
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using EVVETIA.GEN.Server.Tools;
 using FirebirdSql.Data.FirebirdClient;
 using SYMELOR_NORRAVIO_M_Unit_ObjectsLayer;
@@ -114,20 +113,17 @@ namespace SyviRo.Tests
             gllLockList doors = new gllLockList();
             gllUserPermissionList users = new gllUserPermissionList();
             gllSecurityKeyList keys = new gllSecurityKeyList();
-            Thread gui = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                doors.dllListLoadedEvent += listener;
-                doors.LoadLockList();
-                users.dllListLoadedEvent += listener;
-                users.LoadUserPermissionList();
-                keys.dllListLoadedEvent += listener;
-                keys.LoadSecurityKeyList();
-                Application.Run();
-            }) { IsBackground = true };
             try
             {
-                gui.Start();
+                OnMessageLoop(() =>
+                {
+                    doors.dllListLoadedEvent += listener;
+                    doors.LoadLockList();
+                    users.dllListLoadedEvent += listener;
+                    users.LoadUserPermissionList();
+                    keys.dllListLoadedEvent += listener;
+                    keys.LoadSecurityKeyList();
+                });
                 Assert.True(timedOut.Wait(60000), "the timeouts did not come");
                 Thread.Sleep(3000);
                 lock (events) Assert.Equal(Enumerable.Repeat(gllListStatus.LOAD_TIMEOUT, 3), events);
@@ -148,18 +144,15 @@ namespace SyviRo.Tests
             gllLockList doors = new gllLockList();
             gllSecurityKeyList keys = new gllSecurityKeyList();
             int loaded = 0;
-            Thread gui = new Thread(() =>
+            Thread gui = OnMessageLoop(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 doors.dllListLoadedEvent += args => Interlocked.Increment(ref loaded);
                 keys.dllListLoadedEvent += args => Interlocked.Increment(ref loaded);
                 doors.LoadLockList();
                 doors.LoadLockList();
                 keys.LoadSecurityKeyList();
                 keys.LoadSecurityKeyList();
-                Application.Run();
-            }) { IsBackground = true };
-            gui.Start();
+            });
             Thread.Sleep(27000);
             Assert.True(gui.IsAlive, "a timeout timer left behind stopped the GUI's loop");
             Assert.Equal(4, loaded);
