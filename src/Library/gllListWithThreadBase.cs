@@ -33,13 +33,13 @@ namespace SyviRo
 
         protected bool SupportThread { get { return (dllListLoadedEvent != null); } }
 
-        protected void StartLoading(DoWorkEventHandler doWoorkTreadProc)
+        protected void StartLoading(DoWorkEventHandler doWorkThreadProc)
         {
             _listStatus.ErrorMsg = string.Empty;
             _listStatus.Status = gllListStatus.LOADING;
             dbLoaderThread = new BackgroundWorker();
             dbLoaderThread.WorkerSupportsCancellation = true;
-            dbLoaderThread.DoWork += new DoWorkEventHandler(doWoorkTreadProc);
+            dbLoaderThread.DoWork += new DoWorkEventHandler(doWorkThreadProc);
             dbLoaderThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(dbLoaderThread_RunWorkerCompleted);
 
             StopTimeOutTimer();

@@ -84,8 +84,8 @@ namespace SyviRo
         {
             try
             {
-                var tmpDt = new CFirebirdDbServices();
-                DataTable dataTable = tmpDt.GetLockList();
+                var dbServices = new CFirebirdDbServices();
+                DataTable dataTable = dbServices.GetLockList();
                 if (e != null && ((BackgroundWorker)sender).CancellationPending) { e.Cancel = true; return; }
                 LockListDataSource.DoorList =
                 dataTable.AsEnumerable().Select(door => new boDoor
