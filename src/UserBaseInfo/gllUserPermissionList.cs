@@ -68,14 +68,14 @@ namespace SyviRo
                                                            FirstName = Convert.IsDBNull(up["STRFIRSTNAME"]) ? string.Empty : up.Field<string>("STRFIRSTNAME"),
                                                            LastName = Convert.IsDBNull(up["STRLASTNAME"]) ? string.Empty : up.Field<string>("STRLASTNAME"),
                                                            UserName = Convert.IsDBNull(up["STRUSERID"]) ? string.Empty : up.Field<string>("STRUSERID"),
-                                                           PermAdministrator = Convert.IsDBNull(up["ADMINISTRATOR"]) ? false : Convert.ToInt32(up.Field<int>("ADMINISTRATOR")) > 0 ? true : false,
+                                                           PermAdministrator = Convert.IsDBNull(up["ADMINISTRATOR"]) ? false : up.Field<int>("ADMINISTRATOR") > 0 ? true : false,
                                                            PermLockLedDiag = true,
-                                                           PermProgramLockClock = Convert.IsDBNull(up["PROGRAM_LOCK_CLOCK"]) ? false : Convert.ToInt32(up.Field<int>("PROGRAM_LOCK_CLOCK")) > 0 ? true : false,
-                                                           PermProgramLock = Convert.IsDBNull(up["PROGRAM_LOCK"]) ? false : Convert.ToInt32(up.Field<int>("PROGRAM_LOCK")) > 0 ? true : false,
-                                                           PermInterrogateLock = Convert.IsDBNull(up["INTERROGATE_LOCK"]) ? false : Convert.ToInt32(up.Field<int>("INTERROGATE_LOCK")) > 0 ? true : false,
-                                                           PermProgramDevice = Convert.IsDBNull(up["PROGRAM_DEVICE"]) ? false : Convert.ToInt32(up.Field<int>("PROGRAM_DEVICE")) > 0 ? true : false,
-                                                           PermInterrogateDevice = Convert.IsDBNull(up["INTERROGATE_DEVICE"]) ? false : Convert.ToInt32(up.Field<int>("INTERROGATE_DEVICE")) > 0 ? true : false,
-                                                           PermOverrideLockProblem = Convert.IsDBNull(up["OVERRIDE_LOCK_PROBLEM"]) ? false : Convert.ToInt32(up.Field<int>("OVERRIDE_LOCK_PROBLEM")) > 0 ? true : false
+                                                           PermProgramLockClock = Convert.IsDBNull(up["PROGRAM_LOCK_CLOCK"]) ? false : up.Field<int>("PROGRAM_LOCK_CLOCK") > 0 ? true : false,
+                                                           PermProgramLock = Convert.IsDBNull(up["PROGRAM_LOCK"]) ? false : up.Field<int>("PROGRAM_LOCK") > 0 ? true : false,
+                                                           PermInterrogateLock = Convert.IsDBNull(up["INTERROGATE_LOCK"]) ? false : up.Field<int>("INTERROGATE_LOCK") > 0 ? true : false,
+                                                           PermProgramDevice = Convert.IsDBNull(up["PROGRAM_DEVICE"]) ? false : up.Field<int>("PROGRAM_DEVICE") > 0 ? true : false,
+                                                           PermInterrogateDevice = Convert.IsDBNull(up["INTERROGATE_DEVICE"]) ? false : up.Field<int>("INTERROGATE_DEVICE") > 0 ? true : false,
+                                                           PermOverrideLockProblem = Convert.IsDBNull(up["OVERRIDE_LOCK_PROBLEM"]) ? false : up.Field<int>("OVERRIDE_LOCK_PROBLEM") > 0 ? true : false
                                                        }).ToDictionary(k => k.UserId, v => v);
 
                 _listStatus.ErrorMsg = string.Empty;
