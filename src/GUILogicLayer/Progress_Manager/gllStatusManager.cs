@@ -13,8 +13,7 @@ namespace SyviRo
         private gllStatusManager() 
         {
 
-            Type synchType = Type.GetType("SyviRo.SynchProgress");
-            ListSize = System.Enum.GetValues(synchType).Length;
+            ListSize = Enum.GetValues(typeof(SynchProgress)).Length;
             TaskList = new boTask[ListSize];
             TaskList[0] = new boTask();
             TaskList[0].ProcessStep = SynchProgress.ProcessInterrogations;
